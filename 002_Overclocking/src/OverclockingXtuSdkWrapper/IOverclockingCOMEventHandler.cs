@@ -1,4 +1,3 @@
-using Overclocking.Plugin.Contract.Services;
 using OverclockingXtuSdkWrapper.Enum;
 using System.Runtime.InteropServices;
 using Microsoft.Extensions.DependencyInjection;
@@ -7,10 +6,7 @@ using Overclocking.Plugin;
 using Overclocking.Plugin.Contract.DataObjects;
 using Intel.IntelConnect.IPC;
 using Intel.IntelConnect.IPC.Events.Service;
-using IntelConnectIPC;
 using Overclocking.Plugin.Components;
-using Overclocking.Plugin.Utilities.Constants;
-using Intel.Utilities.Loggers;
 
 namespace OverclockingXtuSdkWrapper
 {

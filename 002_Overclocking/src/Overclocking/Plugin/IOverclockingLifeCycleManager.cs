@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using OverclockingXtuSdkWrapper;
 using Overclocking.Plugin.Contract.DataObjects;
-using IntelConnectPluginCommon;
 
 namespace Overclocking.Plugin
 {

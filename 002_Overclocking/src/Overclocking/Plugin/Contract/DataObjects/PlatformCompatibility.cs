@@ -1,0 +1,6 @@
+namespace Overclocking.Plugin.Contract.DataObjects
+{
+    public class PlatformCompatibility
+    {
+    }
+}

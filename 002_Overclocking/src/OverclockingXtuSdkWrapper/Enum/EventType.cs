@@ -1,0 +1,6 @@
+namespace OverclockingXtuSdkWrapper.Enum
+{
+    public enum EventType
+    {
+    }
+}
