@@ -38,8 +38,7 @@ namespace KAPSApi
                         // The upper bound is exclusive, so names run from KAPS_1.log to
                         // KAPS_99.log, and separate runs can pick the same name.
                         int randNo = rand.Next(1, 100);
-                        String tFN = String.Format("KAPS_{0}.log", randNo);
-                        instance.SetFilename(tFN);
+                        instance.SetFilename(String.Format("KAPS_{0}.log", randNo));
 
                         // "hh" with "tt" gives 12-hour time, e.g. "[02:05:09.123 PM] Log started."
                         instance.Log("[" + DateTime.Now.ToString("hh:mm:ss.fff tt") + "]" + " Log started.");

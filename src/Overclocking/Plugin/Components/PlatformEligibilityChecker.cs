@@ -137,9 +137,7 @@ namespace Overclocking.Plugin.Components
             // WMI failed or returned nothing. Fallback to registry
             try
             {
-                var obj = _regUtil.GetRegistryValue(@"HARDWARE\DESCRIPTION\System\CentralProcessor\0", "ProcessorNameString", null);
-
-                string? processorName = obj as string;
+                string? processorName = _regUtil.GetRegistryValue(@"HARDWARE\DESCRIPTION\System\CentralProcessor\0", "ProcessorNameString", null) as string;
 
                 if (processorName != null && !string.IsNullOrWhiteSpace(processorName))
                 {
@@ -309,9 +307,7 @@ namespace Overclocking.Plugin.Components
 
         public List<IsoSystemCompatibilityFlags> GetSystemCompatibilityFlags()
         {
-            IsoSystemCompatibilityFlags flags = _comInterface.GetSystemCompatibilityFlags();
-
-            return GetErrorFlagsList(flags);
+            return GetErrorFlagsList(_comInterface.GetSystemCompatibilityFlags());
         }
 
         /// <summary>
@@ -328,7 +324,7 @@ namespace Overclocking.Plugin.Components
                 {
                     // HasFlag(NONE) is true for every value, so this check keeps NONE out of the
                     // list when any real flag is present.
-                    if ((ulong)sysflag > 0 && value.Equals(IsoSystemCompatibilityFlags.NONE))
+                    if (sysflag != IsoSystemCompatibilityFlags.NONE && value.Equals(IsoSystemCompatibilityFlags.NONE))
                     {
                         continue;
                     }

@@ -14,8 +14,7 @@ namespace Overclocking.Plugin.Components
     {
         public bool IsProcessRunning(string processName)
         {
-            var processes = Process.GetProcessesByName(processName);
-            return processes.Length > 0;
+            return Process.GetProcessesByName(processName).Length > 0;
         }
     }
 }

@@ -148,8 +148,7 @@ namespace Overclocking.Plugin.Components
         {
             try
             {
-                bool result = _ocComInterface.IsIsoOn();
-                return result;
+                return _ocComInterface.IsIsoOn();
             }
             catch (Exception ex)
             {
