@@ -29,7 +29,7 @@ namespace OverclockingXtuSdkWrapper
 
         /// <summary>
         /// Handles the OnBenchmarkRunEvent COM method
-        /// provides score and bencvhmarkstatus
+        /// provides score and benchmark status
         /// </summary>
         void OnBenchmarkRunEvent(decimal score, int BenchmarkStatus);
     }

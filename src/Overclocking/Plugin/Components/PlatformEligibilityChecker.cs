@@ -64,7 +64,7 @@ namespace Overclocking.Plugin.Components
                     // Matches "Intel Core Ultra" followed by 5, 7 or 9, then a three-digit model
                     // ending in K, KF or HX. The lookahead rejects models 000 to 199 and 200
                     // itself. For example, 285K passes and 200K or 125HX fail.
-                    string QualifierCoreUltra5 = @"^Intel Core Ultra [579] \b(?!200|[01]\d{2})\d{3}(K|KF|HX)\b";
+                    string coreUltraQualifier = @"^Intel Core Ultra [579] \b(?!200|[01]\d{2})\d{3}(K|KF|HX)\b";
                     // The caller receives the raw name as read, before any trademark symbols are
                     // stripped.
                     processorNameResult = processorName;
@@ -84,7 +84,7 @@ namespace Overclocking.Plugin.Components
                         .Replace("    ", " ")
                         .Replace("  ", " ");
 
-                    if (Regex.IsMatch(processorName, QualifierCoreUltra5, RegexOptions.IgnoreCase))
+                    if (Regex.IsMatch(processorName, coreUltraQualifier, RegexOptions.IgnoreCase))
                     {
                         _logger.LogInformation("PlatformEligibilityChecker : Matches names of supported platforms");
                         // The field is also set here. The getter then overwrites it with the same
